@@ -166,7 +166,7 @@ namespace UnityEngine
 
         private static GameObject Root(GameObject go)
         {
-            return go.transform.parent == null ? go : Root(go.transform.parent.gameObject);
+            return ReferenceEquals(go.transform.parent, null) ? go : Root(go.transform.parent.gameObject);
         }
 
         private static IEnumerable<MonoBehaviour> LiveScripts()
@@ -182,7 +182,7 @@ namespace UnityEngine
             if (o is GameObject go)
             {
                 objects.Remove(go);
-                foreach (GameObject child in objects.Where(c => c.transform.parent == go.transform).ToArray())
+                foreach (GameObject child in objects.Where(c => ReferenceEquals(c.transform.parent, go.transform)).ToArray())
                     DestroyNow(child);
                 foreach (Component c in go.components.ToArray())
                     DestroyNow(c);
@@ -192,7 +192,7 @@ namespace UnityEngine
             component.gameObject.components.Remove(component);
             if (component is MonoBehaviour s)
             {
-                coroutines.RemoveAll(c => c.owner == s);
+                coroutines.RemoveAll(c => ReferenceEquals(c.owner, s));
                 Call(s, "OnDestroy");
             }
         }

@@ -69,7 +69,7 @@ namespace UnityEngine
 
         public bool activeSelf => active;
 
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && (ReferenceEquals(transform.parent, null) || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
