@@ -23,7 +23,7 @@ public class AssetContainer : MonoBehaviour
     public static Color32 _Whole_Purple = new Color32(236, 214, 255, 255);
     public static Color32 _Whole_Blue = new Color32(213, 250, 255, 255);
 
-    public Dictionary<string, Sprite> _cardDic;
+    public Dictionary<string, Sprite> _cardDic = new Dictionary<string, Sprite>();
 
     public Sprite[] Takiko_Purple;
     public Sprite[] Takiko_Yellow;

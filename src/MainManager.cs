@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Advertisements;
 
 public class MainManager : MonoBehaviour
 {
@@ -174,10 +175,22 @@ public class MainManager : MonoBehaviour
   // EtcButton
   public void EtcButton_NoAds ()
   {
+    // Ads are removed only when billing reports the purchase paid.
+    Billing.Purchase ("noads", (bool paid) => {
+      if (paid) {
+        AssetContainer._instance.BuyNoAds ();
+      }
+    });
   }
   
   public void EtcButton_UnityAds ()
   {
+    // The reward is given only for an ad watched to the end.
+    Advertisement.Show ((ShowResult result) => {
+      if (result == ShowResult.Finished) {
+        UnityAdsFinished ();
+      }
+    });
   }
   
   public void EtcButton_ExitGame ()

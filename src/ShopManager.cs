@@ -122,11 +122,7 @@ public class ShopManager : MonoBehaviour
         _instance = this;
     }
 
-    /// <summary>
-    /// Unity only calls a method spelled OnDestroy, so this one is never run by the engine and the
-    /// static reference survives the scene.
-    /// </summary>
-    void OnDestoy()
+    void OnDestroy()
     {
         _instance = null;
     }
@@ -404,9 +400,8 @@ public class ShopManager : MonoBehaviour
 
     void Buy_Takiko(int index)
     {
-        // The balance must be strictly greater than the price, so with exactly 200 bubbles a
-        // 200-bubble item cannot be bought.
-        if (AssetContainer.Bubble > TakikoPriceArray [index]) {
+        // A balance equal to the price is enough.
+        if (AssetContainer.Bubble >= TakikoPriceArray [index]) {
             AssetContainer.Bubble = AssetContainer.Bubble - TakikoPriceArray [index];
             BubbleTex.text = AssetContainer.Bubble.ToString ();
             // Balance and ownership are written with separate SetInt calls and neither calls
@@ -478,7 +473,7 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     void Buy_TakikoPop(int index)
     {
-        if (AssetContainer.Bubble > TakikoPopPriceArray [index]) {
+        if (AssetContainer.Bubble >= TakikoPopPriceArray [index]) {
             AssetContainer.Bubble = AssetContainer.Bubble - TakikoPopPriceArray [index];
             BubbleTex.text = AssetContainer.Bubble.ToString ();
             PlayerPrefs.SetInt ("BUBBLE", AssetContainer.Bubble);
@@ -510,9 +505,8 @@ public class ShopManager : MonoBehaviour
         Background_CheckImages [AssetContainer.NowBackGround].gameObject.SetActive (false);
         Background_NonCheckImages [AssetContainer.NowBackGround].gameObject.SetActive (true);
 
-        // Unlike the other groups, the chosen background is only kept in AssetContainer and is not
-        // written to PlayerPrefs here.
         AssetContainer.NowBackGround = index;
+        PlayerPrefs.SetInt ("NOWBACKGROUND", AssetContainer.NowBackGround);
 
         Background_CheckImages [AssetContainer.NowBackGround].gameObject.SetActive (true);
         Background_NonCheckImages [AssetContainer.NowBackGround].gameObject.SetActive (false);
@@ -520,7 +514,7 @@ public class ShopManager : MonoBehaviour
 
     void Buy_Background(int index)
     {
-        if (AssetContainer.Bubble > BackgroundPriceArray [index]) {
+        if (AssetContainer.Bubble >= BackgroundPriceArray [index]) {
             AssetContainer.Bubble = AssetContainer.Bubble - BackgroundPriceArray [index];
             BubbleTex.text = AssetContainer.Bubble.ToString ();
             PlayerPrefs.SetInt ("BUBBLE", AssetContainer.Bubble);
