@@ -1,8 +1,11 @@
 // Shared by the tests: one engine per process with its saves in a temporary folder, the
 // example's scenes, and its commands.
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,6 +29,43 @@ public static class Play
         setup?.Invoke();
         Engine.Launch("Title");
         Engine.Run(1.2f);
+    }
+
+    /// <summary>A new launch, then on from Main through Loading to the Game scene.</summary>
+    public static GameManager ToGame(Action setup = null)
+    {
+        Launch(() => {
+            PlayerPrefs.SetInt("FIRST", 2);
+            setup?.Invoke();
+        });
+        Do("swipe up", "wait 3");
+        return GameManager._instance;
+    }
+
+    public static T Find<T>()
+    {
+        return Engine.Objects.Select(go => go.GetComponent<T>()).First(c => c != null);
+    }
+
+    public static string Scene => SceneManager.GetActiveScene().name;
+
+    /// <summary>The example program in a process of its own, with home at the given folder.</summary>
+    public static string RunExample(string home, params string[] lines)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll")) {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+        };
+        start.Environment["HOME"] = home;
+        using (Process process = Process.Start(start))
+        {
+            process.ErrorDataReceived += (sender, e) => { };
+            process.BeginErrorReadLine();
+            process.StandardInput.Write(string.Join("\n", lines) + "\n");
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
     }
 
     public static void Do(params string[] lines)
