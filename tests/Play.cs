@@ -74,15 +74,33 @@ public static class Play
             Commands.Execute(line);
     }
 
+    /// <summary>Runs frames until the condition holds, at most limit seconds; returns the time it took.</summary>
+    public static float Until(Func<bool> condition, float limit)
+    {
+        float waited = 0f;
+        while (!condition() && waited < limit)
+        {
+            Engine.Frame(Engine.FrameTime);
+            waited += Engine.FrameTime;
+        }
+        Assert.True(condition());
+        return waited;
+    }
+
     /// <summary>What the stand-ins print while the commands run.</summary>
     public static string Printed(params string[] lines)
+    {
+        return Printed(() => Do(lines));
+    }
+
+    public static string Printed(Action action)
     {
         TextWriter before = Console.Out;
         StringWriter printed = new StringWriter();
         Console.SetOut(printed);
         try
         {
-            Do(lines);
+            action();
         }
         finally
         {
