@@ -38,6 +38,9 @@ public static class Commands
             default:
                 throw new ArgumentException("unknown command: " + line);
         }
+        // One more frame shows what the input caused, a new scene's Start included.
+        if (words[0] != "wait" && words[0] != "show")
+            Engine.Frame(Engine.FrameTime);
     }
 
     /// <summary>A quick 300-pixel swipe from the screen centre: down one frame, up the next.</summary>
