@@ -49,10 +49,10 @@ public static class Play
 
     public static string Scene => SceneManager.GetActiveScene().name;
 
-    /// <summary>The example program in a process of its own, with home at the given folder.</summary>
-    public static string RunExample(string home, params string[] lines)
+    /// <summary>The example program of the app folder in a process of its own, with home at the given folder.</summary>
+    public static string RunExample(string app, string home, params string[] lines)
     {
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll")) {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(app, "example.dll")) {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
         };
         start.Environment["HOME"] = home;

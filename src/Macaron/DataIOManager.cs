@@ -197,14 +197,14 @@ namespace Macaron
 
         /// <summary>
         /// Copies old values by row index and key. Columns that exist only in the new sheet, and
-        /// rows past the old count, keep the bundled values. Copying the struct shares its
-        /// dictionary, so the new sheet is changed in place.
+        /// rows past the old count, keep the bundled values; old rows past the new count are
+        /// dropped. Copying the struct shares its dictionary, so the new sheet is changed in place.
         /// </summary>
         private static DataSheet MergeData(DataSheet _oldDataSheet, DataSheet _newDataSheet)
         {
             DataSheet _data = _newDataSheet;
 
-            for (int i = 0; i < _oldDataSheet._data.Count; i++)
+            for (int i = 0; i < _oldDataSheet._data.Count && i < _data._data.Count; i++)
             {
                 for (int j = 0; j < _oldDataSheet._keyList.Count; j++)
                 {
@@ -221,9 +221,9 @@ namespace Macaron
             _keyList = new List<string>();
 
             // Splits on '\n' only, so "\r\n" files keep a '\r' on the last field. Every line after
-            // the header becomes a row, including an empty last line. A row with fewer fields than
-            // keys throws.
-            string[] rows = _data.Split('\n');
+            // the header becomes a row; newlines at the end of the file start none. A row with
+            // fewer fields than keys throws.
+            string[] rows = _data.TrimEnd('\n').Split('\n');
             string[] datas;
 
             for (int i = 0; i < rows.Length; i++)
