@@ -103,11 +103,16 @@ public class GameManager : MonoBehaviour
 				TimeSlider.value = TimeSlider.value - 1;
 				// On grey, not swiping is the right answer. Once value × 1.3 drops below max (50 →
 				// 38, after 12 ticks or 1.2 s), it scores as a success. Success runs first, so its
-				// max change is then replaced by the saved max.
+				// max change is then replaced by the saved max. When that success is the 20th combo,
+				// fever keeps its own window and gets the saved max back when it ends.
 				if (TimeSlider.value * 1.3f < TimeSlider.maxValue && TakikoColor == "GREY") {
+						float GreyBeforeMaxValue = BeforeTimeSliderMaxValue;
 						Success ();
-						TimeSlider.maxValue = BeforeTimeSliderMaxValue;
-						TimeSlider.value = TimeSlider.maxValue;
+						BeforeTimeSliderMaxValue = GreyBeforeMaxValue;
+						if (FeverTime == false) {
+								TimeSlider.maxValue = BeforeTimeSliderMaxValue;
+								TimeSlider.value = TimeSlider.maxValue;
+						}
 				}
 				
 				// The combo text hides once half the time is gone, matching the rule in Success

@@ -122,6 +122,21 @@ public class GameTests
     }
 
     [Fact]
+    public void AGreyPassedAsTheTwentiethComboStartsFeverAndKeepsTheEarnedTimer()
+    {
+        GameManager g = Play.ToGame();
+        Play.Do("swipe up");
+        g.TimeSlider.maxValue = 8;
+        g.ScoreInt = 6;
+        g.ComboInt = 19;
+        DrawGrey(g);
+        Play.Until(() => g.FeverTime, 2f);
+        Assert.Equal(50, g.TimeSlider.maxValue);
+        Play.Until(() => !g.FeverTime, 6f);
+        Assert.Equal(8, g.TimeSlider.maxValue);
+    }
+
+    [Fact]
     public void TheTwentiethComboStartsFeverAndItsTimeOutEndsFeverOnly()
     {
         GameManager g = Play.ToGame();
