@@ -128,6 +128,7 @@ public class UIManager : MonoBehaviour {
          tex.Apply();
 
         AndroidSocialGate.StartShareIntent("POPOPOPO", "POPOPOPO", tex, "");
+        Destroy(tex);
     }
 
     public void RestartPopUp_Restart(){

@@ -188,7 +188,9 @@ namespace UnityEngine
                     DestroyNow(c);
                 return;
             }
-            Component component = (Component)o;
+            // A texture or other asset has nothing more to release.
+            if (!(o is Component component))
+                return;
             component.gameObject.components.Remove(component);
             if (component is MonoBehaviour s)
             {
