@@ -95,12 +95,12 @@ public class AssetContainer : MonoBehaviour
     {
         // The array sizes 7, 4 and 5 set how many items are read. A stored 1 means owned, and an
         // absent key reads 0.
-        int[] _TakikoPopParticle = new int[7];
-        for (int i = 0; i < _TakikoPopParticle.Length; i++)
+        int[] _Takiko = new int[7];
+        for (int i = 0; i < _Takiko.Length; i++)
         {
-            _TakikoPopParticle[i] = PlayerPrefs.GetInt(string.Format("TAKIKO{0}", i.ToString()), 0);
+            _Takiko[i] = PlayerPrefs.GetInt(string.Format("TAKIKO{0}", i.ToString()), 0);
         }
-        return _TakikoPopParticle;
+        return _Takiko;
     }
     public static int[] GetShopData_TakikoPopParticle()
     {
@@ -113,12 +113,12 @@ public class AssetContainer : MonoBehaviour
     }
     public static int[] GetShopData_BackGround()
     {
-        int[] _TakikoPopParticle = new int[5];
-        for (int i = 0; i < _TakikoPopParticle.Length; i++)
+        int[] _BackGround = new int[5];
+        for (int i = 0; i < _BackGround.Length; i++)
         {
-            _TakikoPopParticle[i] = PlayerPrefs.GetInt(string.Format("BACKGROUND{0}", i.ToString()), 0);
+            _BackGround[i] = PlayerPrefs.GetInt(string.Format("BACKGROUND{0}", i.ToString()), 0);
         }
-        return _TakikoPopParticle;
+        return _BackGround;
     }
     void OnValidate()
     {
