@@ -178,7 +178,7 @@ public class ShopManager : MonoBehaviour
 
             PositionVector = new Vector3 (183f, 316f, 0f);
 
-            wp = (Vector2) MainCamera.ScreenToWorldPoint (PositionVector);
+            wp = MainCamera.ScreenToWorldPoint (PositionVector);
             Debug.Log ("MP = " + Input.mousePosition);
 
             ray = new Ray2D (wp, Vector2.zero );
